@@ -13,6 +13,7 @@ namespace i6.BusinessFacade.Inform
 	{
 		private const string main = "select * from wm_inform_main";
 		private const string published = "cproduct=@p0 and csend='1'";
+		private const string dateFormat = "yyyy-MM-dd HH:mm:ss";
 
 		#region "公告"
 		/// <summary>
@@ -145,7 +146,7 @@ namespace i6.BusinessFacade.Inform
 		/// </summary>
 		public void InsertReadRecord(string code)
 		{
-			DbHelper.Execute("insert into wm_inform_user (cinform, cuser, cattribute, ddate) select @p0, @p1, '1', @p2 where not exists (select 1 from wm_inform_user where cinform=@p0 and cuser=@p1)", code, LoginSession.UserId, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+			DbHelper.Execute("insert into wm_inform_user (cinform, cuser, cattribute, ddate) select @p0, @p1, '1', @p2 where not exists (select 1 from wm_inform_user where cinform=@p0 and cuser=@p1)", code, LoginSession.UserId, DateTime.Now.ToString(dateFormat));
 		}
 
 		/// <summary>
@@ -172,7 +173,7 @@ namespace i6.BusinessFacade.Inform
 		public string AddInformReply(IEntityBase entity)
 		{
 			entity["cuser"] = LoginSession.UserId;
-			entity["ddate"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			entity["ddate"] = DateTime.Now.ToString(dateFormat);
 			return DbHelper.Insert("wm_inform_reply", entity);
 		}
 
