@@ -559,8 +559,7 @@ namespace WM.UIProcess.Inform
 
 		public int GetTaskCount()
 		{
-			InformFacadeProxy informUIP = new InformFacadeProxy();
-			return informUIP.GetNewCount("001");
+			return new InformFacadeProxy().GetNewCount("001");
 
 		}
 
