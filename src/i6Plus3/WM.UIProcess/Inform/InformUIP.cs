@@ -31,10 +31,9 @@ namespace WM.UIProcess.Inform
 		/// <returns>公告集合</returns>
 		public ArrayList GetPublicList()
 		{
-			string whereSql = "";
 			try
 			{
-				return GetPublicList(whereSql);
+				return GetPublicList("");
 			}
                 catch(AuthenticationException)
             {
@@ -326,8 +325,7 @@ namespace WM.UIProcess.Inform
 			int ret = 0;
 			try
 			{
-				Hr.BusinessFacade.Archives.DispatchArchivesFacadeProxy facade = new Hr.BusinessFacade.Archives.DispatchArchivesFacadeProxy();
-				ret = facade.Publish(code);
+				ret = new Hr.BusinessFacade.Archives.DispatchArchivesFacadeProxy().Publish(code);
 			}
                 catch(AuthenticationException)
             {
@@ -341,8 +339,7 @@ namespace WM.UIProcess.Inform
 			
 			try
 			{
-				InformFacadeProxy facade = new InformFacadeProxy();
-				return facade.CopyDispatchArchivesAttackment(oldCode,newCode);
+				return new InformFacadeProxy().CopyDispatchArchivesAttackment(oldCode,newCode);
 			}
                 catch(AuthenticationException)
             {
